@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Ball skin cell; all behaviour is in Panel_SkinCell.
+/// </summary>
+public class BallSkinInfo : Panel_SkinCell {
+}

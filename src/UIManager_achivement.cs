@@ -1,0 +1,8 @@
+using UnityEngine;
+using DG.Tweening;
+using UnityEngine.SceneManagement;
+
+public partial class UIManager : MonoBehaviour
+{
+    
+}
