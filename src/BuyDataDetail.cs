@@ -2,6 +2,36 @@ using System;
 using UnityEngine;
 
 #region Serializable Class
+public enum GameOverTyep
+{
+    common,
+    allPerfect,
+    somePerfect,
+    unlimited
+}
+
+public enum UnlockType
+{
+    get_scores,
+    get_specify_scores,
+    shoot_perfect_total,
+    shoot_perfect_X2,
+    shoot_perfect_X3,
+    shoot_perfect_X4,
+    play_unlimitedMode_times,
+    unlimitedMode_shootNum,
+    unlimitedMode_shootPerfectNum,
+    unlimitedMode_perround_shootNum,
+    unlimitedMode_perround_perfect_shootNum,
+    finish_challenges,
+    use_life,
+    watch_video,
+    unlock_skinNum,
+    use_Skin,
+    loginDays,
+    total_loginDays
+}
+
 [Serializable]
 public class GameOverCondition
 {

@@ -1,16 +1,26 @@
 using UnityEngine;
 using Com.LuisPedroFonseca.ProCamera2D;
 using MeldeZa;
-using game;
 using UnityEngine.Events;
 
 public enum GameState {
-    Home = 0,
-    Gameplay=1,
+    Open = 0,
+    InGame=1,
 
-    GameOver=2,
+    Fail=2,
     //本来游戏中但是游戏暂停了
-    pause = -2,
+    Pause = -2,
+    Challenge = 3,
+    Shop = 4,
+    Revive = 5,
+}
+/// <summary>
+/// Two-step start-up that GameManager calls on each manager: OnAwake from Awake, OnStart from Start.
+/// </summary>
+public interface IManager
+{
+    void OnAwake();
+    void OnStart();
 }
 /// <summary>
 /// Owns start-up order and static access to every manager on this GameObject.
@@ -19,7 +29,7 @@ public class GameManager : MonoBehaviour {
 
     [Header("游戏总控制数据")]
     [SerializeField] private int m_FrameRate = 60;
-    public static GameState gameState = GameState.Home;
+    public static GameState gameState = GameState.Open;
     private UIManager m_UIManager;
     private CameraManager m_CameraManager;
     private BorderManager m_BorderManager;

@@ -1,6 +1,12 @@
 using UnityEngine;
 using UnityEngine.UI;
 
+public enum ItemType
+{
+    Ball,
+    Ring
+}
+
 public class Panel_ShowItems : PanelView
 {
 

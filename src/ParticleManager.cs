@@ -1,6 +1,29 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum ParticleColor
+{
+    Green,
+    Yellow,
+    Red,
+    Blue,
+    Purple,
+    Modular
+}
+
+public enum ParticleType
+{
+    nil,
+    PassRingCommon,
+    Firework,
+    Acid,
+    Fire,
+    Star,
+    Heart,
+    Bubble,
+    Spark
+}
+
 public class ParticleManager : MonoBehaviour, IManager
 {
     [SerializeField]

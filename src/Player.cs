@@ -9,7 +9,20 @@ public enum DieState
 {
     TouchWall,
     TouchRing,
-    PassBottomToTop
+    PassBottomToTop,
+    TouchLeftWall,
+    TouchEndWall,
+    UnFinishCondition,
+    FinishLevel
+}
+
+/// <summary>
+/// How the character went through a ring: perfect when it touched no edge on the way.
+/// </summary>
+public enum PassRingState
+{
+    perfect,
+    tootout
 }
 
 /// <summary>

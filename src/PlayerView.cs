@@ -15,6 +15,10 @@ public class PlayerView : SpriteViewGroup {
 
     public void Hide(bool isToHide)
     {
-
+        if(m_HideTime <= 0)
+        {
+            m_HideTime = GameManager.PlayerManager.hideTime;
+        }
+        this.Hide(isToHide, m_HideTime);
     }
 }

@@ -2,6 +2,13 @@ using DG.Tweening;
 using System.Collections;
 using UnityEngine;
 
+public enum RingSizeType
+{
+    small,
+    middle,
+    big
+}
+
 [System.Serializable]
 public class RingSprite
 {

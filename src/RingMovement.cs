@@ -1,5 +1,14 @@
 using UnityEngine;
 
+[System.Flags]
+public enum RingActionType
+{
+    stay = 0,
+    move_vertical = 1,
+    move_horizontal = 2,
+    move_rotate = 4
+}
+
 /// <summary>
 /// Per-ring motion driver: ChangeDifficult picks a static offset or a moving behaviour, and
 /// LateUpdate advances it each frame while the action type is not stay.

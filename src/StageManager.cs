@@ -180,7 +180,7 @@ public class StageManager : MonoBehaviour, IManager {
     /// <summary>
     /// 开始游戏
     /// </summary>
-    public void StartGame(int level) {
+    public void StartGame(int level = 0) {
         m_CoinCount = 0;
         GameManager.gameState = GameState.InGame;
         GameTime = Time.realtimeSinceStartup;
@@ -490,7 +490,7 @@ public class StageManager : MonoBehaviour, IManager {
             m_Rings[0].IsReady(true);
         }
 
-        if (isPerfect == PassRingState.Good) {
+        if (isPerfect == PassRingState.perfect) {
             Debug.Log("完美！");
             GameManager.soundManager.BallComboSound();
             m_TotalPerfectNum++;
@@ -518,7 +518,7 @@ public class StageManager : MonoBehaviour, IManager {
             AddScore();
             AddCoin();
             UpdateFollowEffect();
-            GameManager.SaveManager.unlockDataManager.CheckShootNumInUnlimitedMode(isPerfect == PassRingState.Good ? true : false);
+            GameManager.SaveManager.unlockDataManager.CheckShootNumInUnlimitedMode(isPerfect == PassRingState.perfect ? true : false);
         }
     }
     /// <summary>

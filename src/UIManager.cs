@@ -2,6 +2,22 @@ using UnityEngine;
 using DG.Tweening;
 using System.Collections.Generic;
 
+public enum PanelType
+{
+    Open,
+    InGame,
+    Pause,
+    Fail,
+    Revive,
+    Challenge,
+    Level,
+    Skin,
+    ShowItems,
+    GetItems,
+    LookVideo,
+    Combo
+}
+
 // UIManager之UI面板处理
 public partial class UIManager : MonoBehaviour, IManager {
     [SerializeField] private Panel_BG m_PanelBackground;

@@ -1,0 +1,216 @@
+// Stand-in for the Unity engine's Transform and RectTransform: a parent/child tree with local
+// translation, rotation and scale, and world values computed through the parents.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        [SerializeField] internal Vector3 m_LocalPosition;
+        [SerializeField] internal Quaternion m_LocalRotation = Quaternion.identity;
+        [SerializeField] internal Vector3 m_LocalScale = Vector3.one;
+        internal Transform m_Parent;
+        internal readonly List<Transform> m_Children = new List<Transform>();
+
+        public Vector3 localPosition
+        {
+            get { return m_LocalPosition; }
+            set { m_LocalPosition = value; }
+        }
+
+        public Quaternion localRotation
+        {
+            get { return m_LocalRotation; }
+            set { m_LocalRotation = value; }
+        }
+
+        public Vector3 localScale
+        {
+            get { return m_LocalScale; }
+            set { m_LocalScale = value; }
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get { return m_LocalRotation.eulerAngles; }
+            set { m_LocalRotation = Quaternion.Euler(value); }
+        }
+
+        public Vector3 position
+        {
+            get { return m_Parent == null ? m_LocalPosition : m_Parent.TransformPoint(m_LocalPosition); }
+            set { m_LocalPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value); }
+        }
+
+        public Quaternion rotation
+        {
+            get { return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
+            set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
+        }
+
+        public Vector3 eulerAngles
+        {
+            get { return rotation.eulerAngles; }
+            set { rotation = Quaternion.Euler(value); }
+        }
+
+        public Vector3 lossyScale
+        {
+            get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
+        }
+
+        public Vector3 right { get { return rotation * Vector3.right; } }
+        public Vector3 up { get { return rotation * Vector3.up; } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } }
+
+        public Vector3 TransformPoint(Vector3 point)
+        {
+            Vector3 p = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, point);
+            return m_Parent == null ? p : m_Parent.TransformPoint(p);
+        }
+
+        public Vector3 InverseTransformPoint(Vector3 point)
+        {
+            Vector3 p = m_Parent == null ? point : m_Parent.InverseTransformPoint(point);
+            p = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
+            return new Vector3(Div(p.x, m_LocalScale.x), Div(p.y, m_LocalScale.y), Div(p.z, m_LocalScale.z));
+        }
+
+        private static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
+
+        public void Translate(Vector3 translation) { position += rotation * translation; }
+        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+        public void Rotate(Vector3 eulers) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers); }
+        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+
+        public Transform parent
+        {
+            get { return m_Parent; }
+            set { SetParent(value, true); }
+        }
+
+        public Transform root
+        {
+            get
+            {
+                Transform t = this;
+                while (t.m_Parent != null)
+                {
+                    t = t.m_Parent;
+                }
+                return t;
+            }
+        }
+
+        public int childCount { get { return m_Children.Count; } }
+
+        public Transform GetChild(int index) { return m_Children[index]; }
+
+        public void SetParent(Transform parent) { SetParent(parent, true); }
+
+        public void SetParent(Transform parent, bool worldPositionStays)
+        {
+            List<GameObject> before = Engine.ActiveSubtree(gameObject);
+            SetParentRaw(parent, worldPositionStays);
+            Engine.ActivationChanged(gameObject, before);
+        }
+
+        internal void SetParentRaw(Transform parent, bool worldPositionStays)
+        {
+            Vector3 pos = position;
+            Quaternion rot = rotation;
+            Vector3 scale = lossyScale;
+            if (m_Parent != null)
+            {
+                m_Parent.m_Children.Remove(this);
+            }
+            m_Parent = parent;
+            if (parent != null)
+            {
+                parent.m_Children.Add(this);
+            }
+            if (worldPositionStays)
+            {
+                position = pos;
+                rotation = rot;
+                Vector3 ps = parent == null ? Vector3.one : parent.lossyScale;
+                m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+            }
+        }
+
+        public void SetAsLastSibling()
+        {
+            if (m_Parent != null)
+            {
+                m_Parent.m_Children.Remove(this);
+                m_Parent.m_Children.Add(this);
+            }
+        }
+
+        public void SetAsFirstSibling()
+        {
+            if (m_Parent != null)
+            {
+                m_Parent.m_Children.Remove(this);
+                m_Parent.m_Children.Insert(0, this);
+            }
+        }
+
+        public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
+
+        /// <summary>
+        /// Finds a child by name, or a descendant by a path of names separated by '/'.
+        /// </summary>
+        public Transform Find(string path)
+        {
+            Transform t = this;
+            foreach (string part in path.Split('/'))
+            {
+                Transform next = null;
+                foreach (Transform child in t.m_Children)
+                {
+                    if (child.gameObject.name == part)
+                    {
+                        next = child;
+                        break;
+                    }
+                }
+                if (next == null)
+                {
+                    return null;
+                }
+                t = next;
+            }
+            return t;
+        }
+
+        public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
+    }
+
+    public class RectTransform : Transform
+    {
+        [SerializeField] private Vector2 m_SizeDelta = new Vector2(100, 100);
+        [SerializeField] private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
+        [SerializeField] private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
+        [SerializeField] private Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
+
+        public Vector2 anchoredPosition
+        {
+            get { return localPosition; }
+            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+        }
+
+        public Vector2 sizeDelta
+        {
+            get { return m_SizeDelta; }
+            set { m_SizeDelta = value; }
+        }
+
+        public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
+        public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
+        public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
+        public Rect rect { get { return new Rect(-m_SizeDelta.x * m_Pivot.x, -m_SizeDelta.y * m_Pivot.y, m_SizeDelta.x, m_SizeDelta.y); } }
+    }
+}
