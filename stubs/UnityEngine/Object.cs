@@ -91,6 +91,14 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
+            T[] all = FindObjectsOfType<T>();
+            return all.Length > 0 ? all[0] : null;
+        }
+
+        /// <summary>Components of type T on active objects, in creation order.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> list = new List<T>();
             foreach (GameObject go in Engine.Objects)
             {
                 if (go.activeInHierarchy)
@@ -99,12 +107,12 @@ namespace UnityEngine
                     {
                         if (c is T && !IsNull(c))
                         {
-                            return (T)(Object)c;
+                            list.Add((T)(Object)c);
                         }
                     }
                 }
             }
-            return null;
+            return list.ToArray();
         }
     }
 
