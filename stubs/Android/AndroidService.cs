@@ -88,6 +88,10 @@ namespace Stubs
             switch (type)
             {
                 case "8":
+                    if (Video == VideoSetting.None)
+                    {
+                        ServiceLog.Add("ads: video not ready");
+                    }
                     Answer(callback, Video != VideoSetting.None);
                     break;
                 case "19":

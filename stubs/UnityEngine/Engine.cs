@@ -100,6 +100,10 @@ namespace UnityEngine
         {
             foreach (GameObject go in Objects.ToArray())
             {
+                foreach (Component c in go.m_Components)
+                {
+                    c.m_Destroyed = true;
+                }
                 go.m_Destroyed = true;
             }
             Objects.Clear();
