@@ -165,7 +165,7 @@ namespace UnityEngine
                 string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
                 if (string.IsNullOrEmpty(dir))
                 {
-                    dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".ringdrop");
+                    dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".game-data");
                 }
                 Directory.CreateDirectory(dir);
                 return dir;
