@@ -26,6 +26,7 @@ namespace Host
                     GameObject timer = Scene.MakeUI("m_timeDown", go.transform, typeof(Text), typeof(TimeDown));
                     Scene.Set(timer.GetComponent<TimeDown>(), "m_timeText", timer.GetComponent<Text>());
                     Scene.Set(panel, "m_timeDown", timer.GetComponent<TimeDown>());
+                    timer.SetActive(false);
                     break;
                 case PanelType.Challenge:
                     BuildChallenge((Panel_Challenge)panel);

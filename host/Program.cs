@@ -35,7 +35,7 @@ namespace Host
     }
 
     /// <summary>A started game and the commands that drive it; tests use it as the program does.</summary>
-    public class Game
+    public partial class Game
     {
         private readonly TextWriter m_Out;
 
@@ -131,6 +131,20 @@ namespace Host
                             m_Out.WriteLine(e);
                         }
                         Stubs.ServiceLog.Lines.Clear();
+                        break;
+                    case "tap":
+                        Tap();
+                        break;
+                    case "pass":
+                    case "graze":
+                    case "reverse":
+                    case "ceiling":
+                    case "land":
+                    case "endwall":
+                        Contact(words[0]);
+                        break;
+                    case "video":
+                        Stubs.AndroidService.Video = (Stubs.VideoSetting)Enum.Parse(typeof(Stubs.VideoSetting), arg, true);
                         break;
                     case "quit":
                         return false;

@@ -124,6 +124,10 @@ namespace UnityEngine
             Debug.unityLogger.logEnabled = true;
             UnityEngine.EventSystems.EventSystem.current = null;
             DG.Tweening.DOTween.Reset();
+            Stubs.ServiceLog.Reset();
+            Stubs.AndroidService.Reset();
+            Stubs.FacebookService.Reset();
+            Stubs.PlayGamesService.Reset();
         }
 
         internal static void Report(string where, Exception e)
