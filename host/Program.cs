@@ -70,6 +70,7 @@ namespace Host
                 }
             }
             Engine.Reset();
+            MapStore();
             Scene.Build(options);
             Game game = new Game(output);
             game.Frames(60);
@@ -145,6 +146,18 @@ namespace Host
                         break;
                     case "video":
                         Stubs.AndroidService.Video = (Stubs.VideoSetting)Enum.Parse(typeof(Stubs.VideoSetting), arg, true);
+                        break;
+                    case "capture":
+                        m_Out.WriteLine(LevelMaker.Capture());
+                        break;
+                    case "notify":
+                        Stubs.AndroidService.QueueNotification();
+                        break;
+                    case "fbpay":
+                        FacebookPay(arg);
+                        break;
+                    case "iosbuy":
+                        IOSBuy(arg);
                         break;
                     case "quit":
                         return false;
