@@ -74,11 +74,10 @@ public class ShowLevels : MonoBehaviour
 
             yield return new WaitForSeconds(0.1f);
 
-            // Restores the loop counter after the inner walk changed it; the for loop then adds
-            // another 1.
+            // Restores the loop counter after the inner walk changed it; the for loop then moves
+            // to the next diagonal.
             i = _curNum;
             m_line = m_overNum;
-            i++;
         }
     }
     /// <summary>
