@@ -35,15 +35,16 @@ namespace Host
                     BuildSkin((Panel_Skin)panel);
                     break;
                 case PanelType.GetItems:
-                    List<ItemDetal> items = new List<ItemDetal>();
-                    for (int id = 1; id <= 80; id++)
-                    {
-                        items.Add(new ItemDetal { Id = id, Sprite = Scene.Blank<Sprite>("item_" + id) });
-                    }
-                    Scene.Set(panel, "m_Items", items.ToArray());
+                    BuildGetItems((Panel_GetItems)panel);
                     break;
                 case PanelType.ShowItems:
-                    Scene.Set(panel, "m_sprites", Sprites("item_", 80));
+                    // Indexed by id - 1: item 1 is the first sprite.
+                    Sprite[] icons = new Sprite[80];
+                    for (int i = 0; i < icons.Length; i++)
+                    {
+                        icons[i] = Scene.Blank<Sprite>("item_" + (i + 1));
+                    }
+                    Scene.Set(panel, "m_sprites", icons);
                     break;
                 case PanelType.Combo:
                     Scene.Set(panel, "m_sprites", Sprites("digit_", 10));
@@ -61,6 +62,31 @@ namespace Host
                 sprites[i] = Scene.Blank<Sprite>(prefix + i);
             }
             return sprites;
+        }
+
+        /// <summary>
+        /// The reward panel: the unlocked item's content (its image, condition and the back and equip
+        /// buttons) sits in m_ItemsPanel, shown instead of the coin reward's m_Panel.
+        /// </summary>
+        private static void BuildGetItems(Panel_GetItems panel)
+        {
+            List<ItemDetal> items = new List<ItemDetal>();
+            for (int id = 1; id <= 80; id++)
+            {
+                items.Add(new ItemDetal { Id = id, Sprite = Scene.Blank<Sprite>("item_" + id) });
+            }
+            Scene.Set(panel, "m_Items", items.ToArray());
+            GameObject item = Scene.MakeUI("m_ItemsPanel", panel.transform);
+            Scene.Set(panel, "m_ItemsPanel", item.transform);
+            Scene.Set(panel, "m_ItemImage", Scene.MakeUI("m_ItemImage", item.transform, typeof(Image)).GetComponent<Image>());
+            Scene.Set(panel, "m_describText", Scene.MakeUI("m_describText", item.transform, typeof(Text)).GetComponent<Text>());
+            Scene.Set(panel, "m_context", Scene.MakeUI("m_context", item.transform, typeof(Text)).GetComponent<Text>());
+            GameObject buttons = Scene.MakeUI("m_BtnLayer", item.transform);
+            Scene.Set(panel, "m_BtnLayer", buttons.transform);
+            Scene.Set(panel, "m_backBtn", Scene.MakeUI("m_backBtn", buttons.transform, typeof(Image), typeof(Button)).GetComponent<Button>());
+            GameObject equip = Scene.MakeUI("m_equipBtn", buttons.transform, typeof(Image), typeof(Button));
+            Scene.Set(panel, "m_equipBtn", equip.GetComponent<Button>());
+            Scene.Set(panel, "m_equipText", Scene.MakeUI("m_equipText", equip.transform, typeof(Text)).GetComponent<Text>());
         }
 
         /// <summary>A scrolling list: ShowLevels reveals its cells, the ScrollRect has a vertical bar.</summary>
@@ -96,6 +122,9 @@ namespace Host
                 levels[i].describe = "Challenge_" + conditions[i];
                 levels[i].Number = numbers[i];
                 Scene.Fill(levels[i]);
+                // The markers carry art so that `show` lists them while they are up.
+                ((Image)Scene.Get(levels[i], "m_newImgae")).sprite = Scene.Blank<Sprite>("level_new");
+                ((Image)Scene.Get(levels[i], "m_finishImage")).sprite = Scene.Blank<Sprite>("level_finish");
             }
             panel.levels = levels;
             Scene.Set(panel, "m_scrollRect", panel.GetComponent<ScrollRect>());
@@ -165,12 +194,13 @@ namespace Host
                     btn.price = Catalogue.EffectPrice(t);
                     btn.particleColor = color;
                     btn.colorBtn = colorGo.GetComponent<Button>();
-                    btn.mask = Scene.MakeUI("mask", colorGo.transform, typeof(Image));
+                    btn.mask = Scene.MakeUI("mask", colorGo.transform);
                     Scene.Set(typePanel, "m_" + color, btn);
                 }
                 typePanels[t] = typePanel;
             }
             effects.type = typePanels;
+            panel.effectsInfo = effects;
             Scene.Fill(effects);
         }
     }

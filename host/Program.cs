@@ -181,7 +181,16 @@ namespace Host
             {
                 throw new InvalidOperationException("no active button " + name);
             }
-            button.onClick.Invoke();
+            try
+            {
+                button.onClick.Invoke();
+            }
+            catch (Exception e)
+            {
+                // The engine's event system logs a click handler's exception and goes on.
+                Engine.Report(name + " onClick", e);
+                m_Out.WriteLine("exception: " + e.Message);
+            }
             Frames(1);
         }
 

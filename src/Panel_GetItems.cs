@@ -109,7 +109,7 @@ public class Panel_GetItems : PanelView
     /// <summary>
     /// 展示奖励获取面板
     /// </summary>
-    public void ShowItem(int num, bool show = false)
+    public void ShowItem(int num, bool show = true)
     {
         Debug.Log("完成成就id:" + num);
         isShowItem = show;

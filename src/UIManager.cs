@@ -334,6 +334,8 @@ public partial class UIManager : MonoBehaviour, IManager {
                     MobileManager.ShowVideo("1", (bool finish) => {
 				        if(finish){
 					        m_SaveManager.unlockDataManager.CheckLookVideoCount();
+					        // The close handler pays for the video when this is set.
+					        m_ShowItemsPanel.IsLookVideo = true;
 				        }
 			        });
                 };

@@ -130,7 +130,7 @@ namespace UnityEngine
             Stubs.PlayGamesService.Reset();
         }
 
-        internal static void Report(string where, Exception e)
+        public static void Report(string where, Exception e)
         {
             if (e is TargetInvocationException && e.InnerException != null)
             {
