@@ -76,13 +76,16 @@ namespace Host
                 return "error: no level maker (start with --level-maker N)";
             }
             StringBuilder sb = new StringBuilder();
+            StageRingDetail[] rings = maker.ChekData();
+            // The level maker holds no finish condition: a captured level is a common one (pass the
+            // rings, reach the end wall).
             sb.Append("{\n");
+            sb.Append("    \"condition\": { \"type\": \"common\", \"num\": ").Append(rings.Length).Append(" },\n");
             sb.Append("    \"endLine\": ").Append(Number(maker.endLine)).Append(",\n");
             sb.Append("    \"topWallPosition\": ").Append(Number(maker.topWallPosition)).Append(",\n");
             sb.Append("    \"landWallPosition\": ").Append(Number(maker.landWallPosition)).Append(",\n");
             sb.Append("    \"wallHeight\": ").Append(Number(maker.wallHeight)).Append(",\n");
             sb.Append("    \"rings\": [");
-            StageRingDetail[] rings = maker.ChekData();
             for (int i = 0; i < rings.Length; i++)
             {
                 sb.Append(i == 0 ? "\n" : ",\n").Append("        {");

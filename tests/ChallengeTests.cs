@@ -68,9 +68,9 @@ public class ChallengeTests : Played
         Assert.Equal(0, ((Transform)Scene.Get(LevelMakerManager.Instance, "m_Container")).childCount);
         Assert.Equal(GameState.InGame, GameManager.gameState);
 
-        // The capture plus the fields a designer adds: a condition (timeScale and the rest have defaults).
+        // Saved as it is, the capture is a playable level (timeScale and the rest have defaults).
         string file = Path.Combine(System.AppContext.BaseDirectory, "Resources", "Data", "Data_9.json");
-        File.WriteAllText(file, capture.Replace("{\n", "{\n    \"condition\": { \"type\": \"common\", \"num\": 4 },\n"));
+        File.WriteAllText(file, capture);
         try
         {
             Start("--level", "9");

@@ -156,7 +156,7 @@ public class RunRulesTests : Played
         var coins = new PoolItemDetail { prefab = new GameObject("Coin").transform, preLoadNum = 3, everyLoadNum = 2, delayLoadFrame = 2, parent = layer };
         pool.poolList = new[] { coins };
         pool.OnAwake();
-        Assert.Equal(new[] { 0, 2, 3, 3 }, Enumerable.Range(0, 4).Select(i => { coins.Update(); return InPool(coins).Length; }));
+        Assert.Equal(new[] { 0, 2, 3, 3 }, Enumerable.Range(0, 4).Select(i => { coins.Update(); return InPool(coins).Length; }).ToArray());
 
         Transform[] preloaded = InPool(coins);
         preloaded[0].localPosition = Vector3.one;
