@@ -440,7 +440,6 @@ public class StageManager : MonoBehaviour, IManager {
         // front ring, at its height.
         Vector3 _tempRingPosition = m_Rings[0].transform.localPosition;
         GameManager.PlayerManager.player.localPosition = new Vector3(_tempRingPosition.x - m_DistanceRingsInUnlimit_Max, _tempRingPosition.y, 0);
-        GameManager.SaveManager.unlockDataManager.CheckUseLifeTimes();
     }
 
     void PassRing(Ring passedRing, PassRingState isPerfect) {

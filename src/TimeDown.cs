@@ -9,8 +9,8 @@ public class TimeDown : MonoBehaviour {
     [SerializeField]
     private Text m_timeText;
     /// <summary>
-    /// The extra 0.2 keeps the integer display at 3 and then steps 2, 1, 0. The loop ends after the
-    /// third decrement, at 0.2 - 1 &lt;= 0.
+    /// The extra 0.2 keeps the integer display at 3 and then steps 2, 1. The loop ends after the
+    /// third decrement, when 0.2 is left.
     /// </summary>
     private float m_time = 3.2f;
 	private void OnEnable()
@@ -27,7 +27,7 @@ public class TimeDown : MonoBehaviour {
             yield return new WaitForSecondsRealtime(1);
             m_time--;
             m_timeText.text = ((int)m_time).ToString();
-            if (m_time <= 0)
+            if (m_time < 1)
             {
                 // Play resumes by restoring the stage's time scale.
                 Time.timeScale = GameManager.StageManager.timeScale;
