@@ -223,7 +223,7 @@ namespace Host
 
         public void Show()
         {
-            m_Out.WriteLine("state: " + GameManager.gameState + "  timeScale: " + Time.timeScale.ToString("0.##"));
+            m_Out.WriteLine("state: " + GameManager.gameState + "  timeScale: " + Time.timeScale.ToString("0.##") + "  vibrations: " + Engine.Vibrations);
             if (GameManager.Instance != null && GameManager.StageManager != null)
             {
                 m_Out.WriteLine("gold: " + GameManager.SaveManager.gold);

@@ -87,7 +87,7 @@ public class RunTests : Played
 
         Has(Do("click Panel_Pause/m_continueBtn", "show"), "text m_timeDown: 3");
         Has(Do("wait 1", "show"), "text m_timeDown: 2");
-        Has(Do("wait 1", "show"), "text m_timeDown: 1", "timeScale: 0\n");
+        Has(Do("wait 1", "show"), "text m_timeDown: 1", "timeScale: 0  ");
         Has(Do("wait 1", "pass", "show"), "state: InGame  timeScale: 0.8", "text m_scoreText: 2");
 
         Has(Do("click m_pauseBtn", "click Panel_Pause/m_replayBtn", "show"), "state: InGame  timeScale: 0.8", "text m_scoreText: 0");
