@@ -16,9 +16,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction> m_Listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { m_Listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { m_Listeners.Remove(call); }
-        public void RemoveAllListeners() { m_Listeners.Clear(); }
-        public int ListenerCount { get { return m_Listeners.Count; } }
 
         public void Invoke()
         {
@@ -35,7 +32,6 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
     }
 
     public class Text : Graphic
@@ -47,17 +43,8 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
         public Sprite sprite;
         public float fillAmount = 1;
-        public Type type;
 
         public void SetNativeSize()
         {
@@ -95,8 +82,6 @@ namespace UnityEngine.UI
     public class ScrollRect : Behaviour
     {
         public Scrollbar verticalScrollbar;
-        public Scrollbar horizontalScrollbar;
-        public RectTransform content;
     }
 
     public class CanvasScaler : Behaviour
@@ -131,8 +116,6 @@ namespace UnityEngine.EventSystems
         {
             raycastResults.Clear();
         }
-
-        public bool IsPointerOverGameObject() { return false; }
     }
 
     public class PointerEventData

@@ -90,7 +90,6 @@ namespace UnityEngine
             RunCoroutines(true);
             RunDestroys();
             RunInvokes();
-            Input.EndFrame();
         }
 
         /// <summary>
@@ -575,11 +574,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
             s_Invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_Invokes.Exists(i => i.owner == owner && i.method == method);
         }
 
         private static void RunInvokes()

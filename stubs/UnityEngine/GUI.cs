@@ -99,9 +99,6 @@ namespace UnityEngine
 
         public static bool Button(Rect position, string text) { return DrawButton(text); }
         public static bool Button(Rect position, string text, GUIStyle style) { return DrawButton(text); }
-        public static void Label(Rect position, string text) { DrawLabel(text); }
-        public static void Label(Rect position, string text, GUIStyle style) { DrawLabel(text); }
-        public static string TextField(Rect position, string text) { return DrawTextField(text); }
     }
 
     public static class GUILayout
@@ -110,11 +107,5 @@ namespace UnityEngine
         public static void Label(string text, params GUILayoutOption[] options) { GUI.DrawLabel(text); }
         public static string TextField(string text, params GUILayoutOption[] options) { return GUI.DrawTextField(text); }
         public static void Space(float pixels) { }
-        public static void BeginHorizontal(params GUILayoutOption[] options) { }
-        public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] options) { }
-        public static void EndVertical() { }
-        public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
-        public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
     }
 }

@@ -49,13 +49,9 @@ namespace UnityEngine
 
         public override string ToString() { return name; }
 
-        public int GetInstanceID() { return base.GetHashCode(); }
-
         public static void Destroy(Object obj) { Engine.Destroy(obj, 0); }
 
         public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
-
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target) { }
 
@@ -166,8 +162,6 @@ namespace UnityEngine
             set { m_Tag = value; }
         }
 
-        public bool CompareTag(string tag) { return m_Tag == tag; }
-
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value)
@@ -249,19 +243,6 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null)
-                {
-                    return c;
-                }
-            }
-            return default(T);
-        }
-
         /// <summary>
         /// Finds an active object by name, or by a path of names separated by '/'.
         /// </summary>
@@ -270,18 +251,6 @@ namespace UnityEngine
             foreach (GameObject go in Engine.Objects)
             {
                 if (go.activeInHierarchy && Engine.PathMatches(go.m_Transform, name))
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.Objects)
-            {
-                if (go.activeInHierarchy && go.m_Tag == tag)
                 {
                     return go;
                 }
@@ -335,13 +304,11 @@ namespace UnityEngine
             set { m_GameObject.tag = value; }
         }
 
-        public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
         public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName, null); }
         public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
     }
@@ -397,7 +364,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Engine.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
         public static void print(object message) { Debug.Log(message); }
     }
 
@@ -440,6 +406,4 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 }

@@ -44,7 +44,7 @@ namespace UnityEngine
             s_Bodies.RemoveAll(b => b == null);
             foreach (Rigidbody2D body in s_Bodies.ToArray())
             {
-                if (body.simulated && !body.isKinematic && body.gameObject.activeInHierarchy)
+                if (body.simulated && body.gameObject.activeInHierarchy)
                 {
                     body.Integrate(dt);
                 }
@@ -59,7 +59,6 @@ namespace UnityEngine
         public float angularDrag = 0.05f;
         public float gravityScale = 1;
         public bool simulated = true;
-        public bool isKinematic;
         public Vector2 velocity;
         public float angularVelocity;
         public CollisionDetectionMode2D collisionDetectionMode;
@@ -73,7 +72,7 @@ namespace UnityEngine
 
         public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
 
-        /// <summary>A force acts over the next physics step; an impulse changes the velocity at once.</summary>
+        /// <summary>A force acts over the next fixed step; an impulse changes the velocity at once.</summary>
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
             if (mode == ForceMode2D.Impulse)
@@ -88,15 +87,14 @@ namespace UnityEngine
 
         internal void Integrate(float dt)
         {
-            Vector2 acceleration = Physics2D.gravity * gravityScale + m_Force / Mathf.Max(mass, 1e-4f);
+            velocity += m_Force / Mathf.Max(mass, 1e-4f) * Time.fixedDeltaTime + Physics2D.gravity * gravityScale * dt;
             m_Force = Vector2.zero;
-            velocity += acceleration * dt;
             velocity *= 1f / (1f + drag * dt);
             angularVelocity *= 1f / (1f + angularDrag * dt);
             transform.position += (Vector3)(velocity * dt);
             if (angularVelocity != 0)
             {
-                transform.Rotate(0, 0, angularVelocity * dt);
+                transform.localRotation = transform.localRotation * Quaternion.Euler(0, 0, angularVelocity * dt);
             }
         }
     }
@@ -109,16 +107,6 @@ namespace UnityEngine
     public class EdgeCollider2D : Collider2D
     {
         public Vector2[] points = new Vector2[] { new Vector2(-0.5f, 0), new Vector2(0.5f, 0) };
-    }
-
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size = Vector2.one;
-    }
-
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
     }
 
     /// <summary>What OnCollisionEnter2D receives: the other collider and its object.</summary>

@@ -7,10 +7,7 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Rect rect { get { return new Rect(0, 0, 100, 100); } }
-        public float pixelsPerUnit { get { return 100; } }
     }
-
-    public class Texture2D : Object { }
 
     public class Font : Object { }
 
@@ -22,7 +19,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         [SerializeField] private bool m_Enabled = true;
-        public int sortingOrder;
 
         public bool enabled
         {
@@ -35,40 +31,12 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public Vector2 size = Vector2.one;
-        public bool flipX;
+        public Vector2 size = new Vector2(1, 1);
     }
 
     public class Camera : Behaviour
     {
         public float orthographicSize = 5;
-        public bool orthographic = true;
-        public Color backgroundColor = Color.black;
-
-        public static Camera main
-        {
-            get
-            {
-                GameObject go = GameObject.FindWithTag("MainCamera");
-                return go != null ? go.GetComponent<Camera>() : Object.FindObjectOfType<Camera>();
-            }
-        }
-
-        public float aspect { get { return (float)Screen.width / Screen.height; } }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            float unitsPerPixel = orthographicSize * 2 / Screen.height;
-            Vector3 c = transform.position;
-            return new Vector3(c.x + (position.x - Screen.width / 2f) * unitsPerPixel, c.y + (position.y - Screen.height / 2f) * unitsPerPixel, position.z + c.z);
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            float pixelsPerUnit = Screen.height / (orthographicSize * 2);
-            Vector3 c = transform.position;
-            return new Vector3((position.x - c.x) * pixelsPerUnit + Screen.width / 2f, (position.y - c.y) * pixelsPerUnit + Screen.height / 2f, position.z - c.z);
-        }
     }
 
     public class AudioSource : Behaviour
@@ -77,7 +45,6 @@ namespace UnityEngine
         public bool loop;
         public bool mute;
         public float volume = 1;
-        public float pitch = 1;
         public bool playOnAwake;
         private bool m_Playing;
         private float m_StartTime;
@@ -95,8 +62,6 @@ namespace UnityEngine
         }
 
         public void Stop() { m_Playing = false; }
-        public void Pause() { m_Playing = false; }
-        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class ParticleSystem : Component

@@ -46,56 +46,39 @@ namespace UnityEngine
     public static class Input
     {
         private static bool s_Down;
-        private static bool s_PressedThisFrame;
-        private static bool s_ReleasedThisFrame;
-        private static bool s_PendingPress;
-        private static bool s_PendingRelease;
+        private static bool? s_Pending;
 
         public static Vector3 mousePosition { get; set; }
         public static int touchCount { get { return 0; } }
 
         public static bool GetMouseButton(int button) { return button == 0 && s_Down; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && s_PressedThisFrame; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && s_ReleasedThisFrame; }
 
         /// <summary>The host presses the left button; it reads as down from the next frame.</summary>
         public static void Press(Vector3 position)
         {
             mousePosition = position;
-            s_PendingPress = true;
+            s_Pending = true;
         }
 
         /// <summary>The host releases the left button from the next frame.</summary>
         public static void Release()
         {
-            s_PendingRelease = true;
+            s_Pending = false;
         }
 
         internal static void BeginFrame()
         {
-            if (s_PendingPress)
+            if (s_Pending.HasValue)
             {
-                s_PendingPress = false;
-                s_Down = true;
-                s_PressedThisFrame = true;
+                s_Down = s_Pending.Value;
+                s_Pending = null;
             }
-            else if (s_PendingRelease)
-            {
-                s_PendingRelease = false;
-                s_Down = false;
-                s_ReleasedThisFrame = true;
-            }
-        }
-
-        internal static void EndFrame()
-        {
-            s_PressedThisFrame = false;
-            s_ReleasedThisFrame = false;
         }
 
         internal static void Reset()
         {
-            s_Down = s_PressedThisFrame = s_ReleasedThisFrame = s_PendingPress = s_PendingRelease = false;
+            s_Down = false;
+            s_Pending = null;
             mousePosition = Vector3.zero;
         }
     }
@@ -121,7 +104,6 @@ namespace UnityEngine
         public static string version { get { return "1.0.0"; } }
         public static int targetFrameRate { get; set; }
         public static bool isMobilePlatform { get { return false; } }
-        public static readonly List<string> OpenedUrls = new List<string>();
 
         /// <summary>
         /// From LANG: zh_CN gives ChineseSimplified, zh_TW ChineseTraditional, another known
@@ -172,8 +154,6 @@ namespace UnityEngine
             }
         }
 
-        public static void OpenURL(string url) { OpenedUrls.Add(url); }
-        public static void Quit() { }
     }
 
     public static class Handheld
@@ -193,7 +173,6 @@ namespace UnityEngine
         public static void Log(object message) { Write("Log", message); }
         public static void LogWarning(object message) { Write("Warning", message); }
         public static void LogError(object message) { Write("Error", message); }
-        public static void LogFormat(string format, params object[] args) { Write("Log", string.Format(format, args)); }
 
         private static void Write(string kind, object message)
         {
@@ -292,9 +271,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Values[key] = value; }
         public static void SetFloat(string key, float value) { Values[key] = value; }
         public static void SetString(string key, string value) { Values[key] = value ?? string.Empty; }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
 
         /// <summary>Every stored key with its value, sorted by key, for the host's prefs listing.</summary>
         public static SortedDictionary<string, object> All() { return new SortedDictionary<string, object>(Values, StringComparer.Ordinal); }
@@ -369,7 +345,7 @@ namespace UnityEngine
                 }
                 return so;
             }
-            if (type == typeof(AudioClip) || type == typeof(Sprite) || type == typeof(Font) || type == typeof(Texture2D))
+            if (type == typeof(AudioClip) || type == typeof(Sprite) || type == typeof(Font))
             {
                 Object art = (Object)Activator.CreateInstance(type, true);
                 art.name = name;
