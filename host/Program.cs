@@ -38,6 +38,7 @@ namespace Host
     public partial class Game
     {
         private readonly TextWriter m_Out;
+        private int m_Printed;
 
         private Game(TextWriter output)
         {
@@ -77,16 +78,16 @@ namespace Host
             return game;
         }
 
+        /// <summary>Runs the frames, then prints every exception not printed yet, also those a contact or click threw before.</summary>
         public void Frames(int count)
         {
-            int before = Engine.Exceptions.Count;
             for (int i = 0; i < count; i++)
             {
                 Engine.Step();
             }
-            for (int i = before; i < Engine.Exceptions.Count; i++)
+            for (; m_Printed < Engine.Exceptions.Count; m_Printed++)
             {
-                m_Out.WriteLine("exception: " + Engine.Exceptions[i].Split('\n')[0]);
+                m_Out.WriteLine("exception: " + Engine.Exceptions[m_Printed].Split('\n')[0]);
             }
         }
 
@@ -189,7 +190,6 @@ namespace Host
             {
                 // The engine's event system logs a click handler's exception and goes on.
                 Engine.Report(name + " onClick", e);
-                m_Out.WriteLine("exception: " + e.Message);
             }
             Frames(1);
         }

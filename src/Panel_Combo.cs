@@ -26,8 +26,7 @@ public class Panel_Combo : PanelView
         gameObject.SetActive(false);
     }
     /// <summary>
-    /// num must be 0 to 99 with m_sprites holding the ten digit images; 100 or more gives a first
-    /// index of 10 or above and a negative num fails as an index.
+    /// m_sprites holds the ten digit images, so two digits show 0 to 99; a longer streak shows 99.
     /// </summary>
     void Show(int num)
     {
@@ -41,6 +40,7 @@ public class Panel_Combo : PanelView
         trans.anchoredPosition = Vector2.zero;
         trans.SetAsLastSibling();
         //加载数字
+        num = Mathf.Min(num, 99);
         if (num < 10)
         {
             m_number1.sprite = m_sprites[num];

@@ -731,6 +731,7 @@ public class StageManager : MonoBehaviour, IManager {
             Debug.Log("无尽模式 弹出游戏结算页面");
             GameManager.SaveManager.ChangeScoreLast(m_CurrentScore);
             GameManager.SaveManager.ChangeScoreTop(m_CurrentScore);
+            GameManager.UIManager.UpdateScore(m_CurrentScore);
             GameManager.SaveManager.unlockDataManager.CheckScores(m_CurrentScore);
             GameManager.SaveManager.unlockDataManager.CheckShootNumInUnlimitedModePerround(m_TotalShootNum, m_TotalPerfectNum);
             GameManager.SaveManager.unlockDataManager.CheckPlayUnlimitedTimes(m_Data.isUnlimited);

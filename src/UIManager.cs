@@ -763,10 +763,10 @@ public partial class UIManager : MonoBehaviour, IManager {
 				m_GetItemsPanel.ShowItem(25,false);
 				m_SaveManager.ChangeGold(25);
                 m_SkinPanel.Coin = m_SaveManager.gold;
-                // The close callback is replaced on every successful video; when achievements are
-                // in use, IsLookVideo tells the look-video panel's close to turn the player camera
-                // back on.
+                // The close callback runs once, for this reward only; when achievements are in use,
+                // IsLookVideo tells the look-video panel's close to turn the player camera back on.
                 m_GetItemsPanel.GetItems_OnClose = () => {
+                    m_GetItemsPanel.GetItems_OnClose = null;
                     if (GameManager.Instance.IsUseAchievement)
                     {
                         m_lookVideoPanel.IsLookVideo = true;

@@ -100,6 +100,7 @@ public partial class UIManager : MonoBehaviour {
     }
 
     public void UpdateScore(int currentScores){
+        LeaderboardManager.GetInstance().UpdateScore(currentScores);
     }
 
     public void MusicControl()  // 音乐开关控制

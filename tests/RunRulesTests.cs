@@ -22,15 +22,29 @@ public class RunRulesTests : Played
     {
         StageManager stage = Run();
         PlayerManager player = GameManager.PlayerManager;
-        foreach (int i in new[] { 1, 2, 3 })
+        // A streak past 99 still scores; the combo shows 99.
+        for (int i = 0; i < 101; i++)
         {
             player.PassRing(Rings()[0], PassRingState.perfect);
         }
         // score, coins, streak
-        Assert.Equal((9, 3, 3), (stage.CurrentScore, stage.GameCoin, Get(stage, "m_UninterruptedPerfectNum")));
+        Assert.Equal((5252, 101, 101), (stage.CurrentScore, stage.GameCoin, Get(stage, "m_UninterruptedPerfectNum")));
         player.TouchRing();
         player.PassRing(Rings()[0], PassRingState.tootout);
-        Assert.Equal((10, 3, 0), (stage.CurrentScore, stage.GameCoin, Get(stage, "m_UninterruptedPerfectNum")));
+        Assert.Equal((5253, 101, 0), (stage.CurrentScore, stage.GameCoin, Get(stage, "m_UninterruptedPerfectNum")));
+    }
+
+    private class Throws : MonoBehaviour
+    {
+        private void OnTriggerEnter2D(Collider2D other) { throw new InvalidOperationException("thrown"); }
+    }
+
+    [Fact]
+    public void AnExceptionFromAContactIsPrinted()
+    {
+        Run();
+        GameManager.PlayerManager.player.gameObject.AddComponent<Throws>();
+        Assert.Contains("exception: Throws.OnTriggerEnter2D: InvalidOperationException: thrown", Do("tap", "pass"));
     }
 
     [Fact]

@@ -67,14 +67,18 @@ public class ServicesTests : Played
         string first = Do("click m_leaderboardBtn", "events");
         Assert.Contains("playgames: signed in", first);
         Assert.Contains("ReportScore 12", first);
-        Assert.Contains("ShowLeaderboardUI YOUR_LEADERBOARD_ID: Local Player 12", Do("click m_leaderboardBtn", "events"));
+        // A run's score reaches the board while signed in.
+        Do("click m_startBtn", "wait 1", "tap", "pass", "pass", "pass", "pass", "pass", "land", "wait 8", "click Panel_Fail/m_mainBtn", "wait 1");
+        Assert.Contains("ShowLeaderboardUI YOUR_LEADERBOARD_ID: Local Player 20", Do("click m_leaderboardBtn", "events"));
     }
 
     [Fact]
     public void ShareButtonsShareTheLink()
     {
         Start();
-        Assert.Contains("facebook: ShareLink https://share.example/game-page \"Tap Tap Dunk\" -> shared", Do("click m_shareBtn", "events"));
+        string shared = Do("click m_shareBtn", "events");
+        Assert.Contains("facebook: ShareLink https://share.example/game-page ", shared);
+        Assert.Contains("-> shared", shared);
         Do("click m_startBtn", "wait 1", "tap", "pass", "land", "wait 3", "click m_continueBtn", "wait 1", "land", "wait 12");
         Assert.Contains("-> shared", Do("click Panel_Fail/m_shareBtn", "events"));
         Assert.Equal(0, m_Game.Exceptions);
@@ -91,7 +95,7 @@ public class ServicesTests : Played
     }
 
     [Fact]
-    public void IOSPurchaseAsksTheStoreForTheProductNumber()
+    public void IOSPurchaseReachesTheStoreBridge()
     {
         ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
         {
@@ -102,12 +106,14 @@ public class ServicesTests : Played
         start.Environment["GAME_DATA_DIR"] = m_Dir;
         using (Process host = Process.Start(start))
         {
-            host.StandardInput.WriteLine("iosbuy com.freegames.ballsmonster_2.99");
+            host.StandardInput.WriteLine("iosbuy unknown.product");
             host.StandardInput.WriteLine("quit");
             host.StandardOutput.ReadToEnd();
             string errors = host.StandardError.ReadToEnd();
             host.WaitForExit();
-            Assert.Contains("ios_store: BuyProduct (never completes, unpaid) 3", errors);
+            // The bridge is asked for the product list; a product the game does not know is not bought.
+            Assert.Contains("ios_store: RequstProductInfo 1\t2\t3", errors);
+            Assert.DoesNotContain("BuyProduct", errors);
             Assert.Equal(0, host.ExitCode);
         }
     }

@@ -138,7 +138,10 @@ public class ShopTests : Played
         Do("click Panel_ShowItems/m_lookButton", "wait 0.5");
         Assert.Equal(1, GameManager.SaveManager.unlockDataManager.GetSaveList(UnlockType.watch_video, 0));
         Assert.Contains("gold: 25", Do("show"));
-        Assert.Contains("gold: 50", Do("click m_backButton", "wait 1", "show"));
+        // The look-video reward's close handler ran once: the closed item panel stays closed.
+        string closed = Do("click m_backButton", "wait 3", "show");
+        Assert.Contains("gold: 50", closed);
+        Assert.DoesNotContain("panel Panel_ShowItems", closed);
 
         // The third run of the day starts with a video worth 25.
         Do("click m_closeBtn", "wait 1.5", "click m_startBtn", "wait 1", "click m_pauseBtn", "click Panel_Pause/m_replayBtn", "wait 1", "events");
