@@ -32,12 +32,20 @@ public class HomeTests : Played
         Assert.DoesNotContain("shown m_musicOn", after);
         Assert.DoesNotContain("shown m_vibrationOn", after);
         Assert.Contains("sound music_game (loop) (muted)", after);
+        Assert.Contains("sound 按钮 (muted)", after);
 
         Start();
         string second = Do("show");
         Assert.DoesNotContain("shown m_musicOn", second);
         Assert.DoesNotContain("shown m_vibrationOn", second);
         Assert.Contains("(muted)", second);
+
+        // A looping play on a shot back in the pool (inactive) must bring it back.
+        UnityEngine.AudioClip jump = UnityEngine.Resources.Load<UnityEngine.AudioClip>("Sounds/Jump");
+        MeldeZa.SoundShot shot = MeldeZa.SoundManager.GetInstance().Play(jump);
+        Do("wait 1");
+        shot.Play(jump, -1);
+        Assert.Contains("sound Jump (loop)", Do("show"));
         Assert.Equal(0, m_Game.Exceptions);
     }
 

@@ -99,11 +99,11 @@ namespace MeldeZa
             {
                 return _mute;
             }
-            // With an empty pool the setter returns before saving, so the new value is kept only
-            // in memory and is not written to PlayerPrefs.
             set
             {
                 _mute = value;
+                PlayerPrefs.SetInt(KEY_MUTE, _mute ? 1 : 0);
+                PlayerPrefs.Save();
                 int i;
                 int len = soundList.Count;
                 if (len <= 0)
@@ -112,19 +112,18 @@ namespace MeldeZa
                 {
                     soundList[i].mute = _mute;
                 }
-                PlayerPrefs.SetInt(KEY_MUTE, _mute ? 1 : 0);
-                PlayerPrefs.Save();
             }
         }
 
         public float volume
         {
             get { return _volume; }
-            // Same as mute: nothing is saved while the pool is empty. A shot that is fading
-            // ignores the new volume.
+            // A shot that is fading ignores the new volume.
             set
             {
                 _volume = value;
+                PlayerPrefs.SetFloat(KEY_VOLUME, _volume);
+                PlayerPrefs.Save();
                 int i;
                 int len = soundList.Count;
                 if (len <= 0)
@@ -133,8 +132,6 @@ namespace MeldeZa
                 {
                     soundList[i].volume = _volume;
                 }
-                PlayerPrefs.SetFloat(KEY_VOLUME, _volume);
-                PlayerPrefs.Save();
             }
         }
 
@@ -152,6 +149,7 @@ namespace MeldeZa
             SoundShot soundShot = Instantiate(_soundShot);
             soundShot.transform.SetParent(transform);
             soundList.Add(soundShot);
+            soundShot.mute = _mute;
             soundShot.gameObject.SetActive(false);
             return soundShot;
         }
@@ -298,6 +296,7 @@ namespace MeldeZa
                     // down.
                     if(soundList[index].gameObject.activeSelf == false)
                     {
+                        Destroy(soundList[index].gameObject);
                         soundList.RemoveAt(index);
                         removeCount++;
                     }
@@ -311,6 +310,7 @@ namespace MeldeZa
                 }
             }
             yield return new WaitForSeconds(5.0f);
+            StartCoroutine(CheckForExtra());
         }
     }
 }

@@ -48,6 +48,7 @@ namespace MeldeZa
             if (repeatTimes < 0)
             {
                 _audioSource.loop = true;
+                this.gameObject.SetActive(true);
                 _audioSource.Play();
             }
             else
@@ -149,8 +150,8 @@ namespace MeldeZa
         /// </summary>
         public void FadeIn(AudioClip sound, int repeatTimes = 1)
         {
-            // Volume is zeroed before _isFading is set, so this assignment is not blocked.
-            volume = 0.0f;
+            // The source is zeroed directly, so a fade still running does not block it.
+            _audioSource.volume = 0.0f;
             Play(sound, repeatTimes);
             CancelInvoke();
             _isFading = true;
