@@ -114,7 +114,6 @@ public class AndroidManager : MonoBehaviour
     /// </summary>
     public void ShowIntersAds(System.Action<bool> callback)
     {
-        m_JavaObject.Call("ShowAds", string.Empty, "2", string.Empty);
         InterstitialIsReady(ready =>
         {
             if (ready)

@@ -74,7 +74,7 @@ public class BG_RunAndHide : MonoBehaviour {
                 {//直接全部出界的情况，归位
                     FixLine();
                 }
-                else if (outRange > 0)
+                else if (outRange >= 0)
                 {//正面有Cell已经出界 则 首部补齐 把尾部的有效补到背面
                     for (int i = 0; i <= outRange; i++)
                     {

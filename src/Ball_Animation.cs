@@ -14,7 +14,7 @@ public class Ball_Animation : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        StartCoroutine(AnimationAction());
+        // OnEnable, which runs before Start, has already started the loop.
 	}
 
     /// <summary>

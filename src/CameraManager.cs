@@ -270,9 +270,11 @@ public class CameraManager : MonoBehaviour,IManager
         // Halves game speed for one real-time second, then restores the speed saved here.
         if(slowTime)
         {
-            // An overlapping slow-time call saves 0.5 as the speed to restore, so time can stay
-            // slowed.
-            m_TimerScaleCore = Time.timeScale;
+            // An overlapping slow-time call keeps the speed saved by the first one.
+            if (Time.timeScale != 0.5f)
+            {
+                m_TimerScaleCore = Time.timeScale;
+            }
             Time.timeScale = 0.5f;
             StartCoroutine(WaitToContinue());
         }

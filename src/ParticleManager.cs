@@ -62,10 +62,13 @@ public class ParticleManager : MonoBehaviour, IManager
         int delayFrams = 0;
         int num3 = m_Particls.Length;
         PoolItemDetail[] poolList = m_Pool.poolList;
-        // Room for every existing entry plus (num3 - 1) * 6 + 1 new ones, so the extra slots only
-        // fit when the particle groups hold 1 + 6 + 6 ... items in total; a larger group overruns
-        // the array with an IndexOutOfRangeException.
-        m_Pool.poolList = new PoolItemDetail[m_Pool.poolList.Length + (num3 - 1) * 6 + 1];
+        // Room for every existing entry plus one per prefab of every particle group.
+        int particleNum = 0;
+        for (i = 0; i < num3; i++)
+        {
+            particleNum += m_Particls[i].particles.Length;
+        }
+        m_Pool.poolList = new PoolItemDetail[m_Pool.poolList.Length + particleNum];
         for (i = 0; i < poolList.Length; i++)
         {
             // Existing pool entries keep their original order at the front of the expanded list.

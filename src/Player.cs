@@ -204,8 +204,9 @@ public class Player : MonoBehaviour
         }else
         {
             // A hit on a different ring replaces the remembered one, so an unfinished pass is
-            // dropped without penalty.
+            // dropped without penalty, and its graze with it.
             m_LastHitObject = current;
+            m_IsGoodTrigger = true;
         }
     }
 }

@@ -174,8 +174,8 @@ public class Ring : MonoBehaviour
             m_Movement.moveHorizontalSpeed = moveHorizontalSpeed;
             m_Movement.rotationCore = transform.localRotation.eulerAngles.z;
 
-            // Stay wins over every other flag; vertical with rotate but no horizontal matches no
-            // branch and leaves the previous action type.
+            // Stay wins over every other flag; with no flag set no branch matches and the previous
+            // action type stays.
             if(moveAction_stay)
             {
                 m_Movement.ringActionType = RingActionType.stay;
@@ -184,6 +184,9 @@ public class Ring : MonoBehaviour
                 if(moveAction_vertical && !moveAction_horizontal && !moveAction_rotate)
                 {
                     m_Movement.ringActionType = RingActionType.move_vertical;
+                }else if(moveAction_vertical && !moveAction_horizontal && moveAction_rotate)
+                {
+                    m_Movement.ringActionType = RingActionType.move_vertical | RingActionType.move_rotate;
                 }else if(moveAction_vertical && moveAction_horizontal && !moveAction_rotate)
                 {
                     m_Movement.ringActionType = RingActionType.move_vertical | RingActionType.move_horizontal;

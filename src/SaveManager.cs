@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 
@@ -232,13 +233,13 @@ public class SaveManager : MonoBehaviour, IManager
             // Compares calendar dates, not elapsed hours, so a session that crosses midnight
             // counts as a new day even when less than 24 hours have passed. Example: stored 23:50,
             // now 00:10 the next day gives a difference of 1 day.
-            if ((DateTime.Now.Date - Convert.ToDateTime(layPlayDay)).Days >= 1)
+            if ((DateTime.Now.Date - Convert.ToDateTime(layPlayDay, CultureInfo.InvariantCulture)).Days >= 1)
             { 
                 m_NewDay = 0;
                 ObscuredPrefs.SetInt(m_ID_IsNewDay, m_NewDay);
                 // The stored day only moves forward when the counter resets. On the same day it
                 // keeps its first value.
-                ObscuredPrefs.SetString(m_ID_LastPlayDay, DateTime.Now.ToShortDateString());
+                ObscuredPrefs.SetString(m_ID_LastPlayDay, DateTime.Now.ToString("d", CultureInfo.InvariantCulture));
                 Debug.Log("新的一天===="+m_NewDay);
             }
         }
@@ -246,7 +247,7 @@ public class SaveManager : MonoBehaviour, IManager
         {
             // On first run this only records today. The daily counter keeps the value loaded in
             // OnAwake, which defaults to 0.
-            layPlayDay = DateTime.Now.ToShortDateString();
+            layPlayDay = DateTime.Now.ToString("d", CultureInfo.InvariantCulture);
             ObscuredPrefs.SetString(m_ID_LastPlayDay, layPlayDay);
             Debug.Log("保存："+layPlayDay);
         }
@@ -259,10 +260,9 @@ public class SaveManager : MonoBehaviour, IManager
         if (timeDatas != string.Empty)
         {
             string[] times = timeDatas.Split(',');
-            // Stored format is "time,totalDays,streakDays", as written by SaveLoginTime. Parse
-            // uses the current culture, so it must match the culture that wrote the value with
-            // ToString.
-            m_LastLoginTime = DateTime.Parse(times[0]);
+            // Stored format is "time,totalDays,streakDays", as written by SaveLoginTime, in the
+            // invariant culture so a change of device culture still reads it.
+            m_LastLoginTime = DateTime.Parse(times[0], CultureInfo.InvariantCulture);
             m_LoginDays = int.Parse(times[1]);
             m_UninterruptedLoginDays = int.Parse(times[2]);
             // Measures elapsed time, not calendar days, so a login only counts once at least 24
@@ -296,7 +296,7 @@ public class SaveManager : MonoBehaviour, IManager
 
     private void SaveLoginTime()
     {
-        string time = m_LastLoginTime.ToString() + ',' + m_LoginDays + ',' + m_UninterruptedLoginDays;
+        string time = m_LastLoginTime.ToString(CultureInfo.InvariantCulture) + ',' + m_LoginDays + ',' + m_UninterruptedLoginDays;
         ObscuredPrefs.SetString(m_ID_LastLoginTimes, time);
         ObscuredPrefs.Save();
 

@@ -120,7 +120,7 @@ public class ShopDataManager : IManager
     WearItemDetail GetSkin(int itemID)
     {
         // Finds the item with this id. An unknown id gets a blank item in the last free slot, kept
-        // in memory until a change saves it.
+        // in memory until a change saves it, or null when no slot is free.
         WearItemDetail detail = null;
         int emptyIndex = -1;
         bool isSetNew = false;
@@ -149,6 +149,7 @@ public class ShopDataManager : IManager
         else
         {
             Debug.LogError("物品不存在，或者超出列表长度，请查证");
+            detail = null;
         }
         return detail;
     }

@@ -40,8 +40,8 @@ public class ShowLevels : MonoBehaviour
     private IEnumerator DisplayLevels()
     {
         // Extra steps cover the diagonals that start past the last column; e.g. 9 items in 3
-        // columns gives 5 diagonal steps.
-        int lineLength = LevelObject.Count / Column + 2;
+        // columns gives 5 diagonal steps, 9 items in 4 columns 5.
+        int lineLength = LevelObject.Count / Column + Column - 1;
         for (int i = 1; i <= lineLength; i++)
         {
             int _curNum = i;

@@ -58,6 +58,8 @@ public class SpriteViewGroup : MonoBehaviour
         m_Count = m_Sprites.Count;
 
         m_ScaleCore = this.transform.localScale;
+        m_Alpha = 1;
+        m_Scale = 1;
         m_IsInited = true;
     }
     /// <summary>
@@ -116,13 +118,26 @@ public class SpriteViewGroup : MonoBehaviour
         // The fade target is relative to each sprite's captured alpha, so alpha 0.5 on a sprite
         // captured at 0.8 ends at 0.4.
         m_Alpha = alpha;
-        if (m_FadeTween == null || m_FadeTween.Length <= 0)
+        // Earlier fades are killed so they cannot overwrite this one or a later reset.
+        KillFade();
+        if (m_FadeTween == null || m_FadeTween.Length != m_Count)
         {
             m_FadeTween = new Tween[m_Count];
         }
         for (int i = 0; i < m_Count; i++)
         {
             m_FadeTween[i] = m_Sprites[i].DOFade(m_Colors[i].a * alpha, time);
+        }
+    }
+
+    private void KillFade()
+    {
+        if (m_FadeTween != null)
+        {
+            for (int i = 0; i < m_FadeTween.Length; i++)
+            {
+                m_FadeTween[i].Kill();
+            }
         }
     }
 
@@ -172,8 +187,9 @@ public class SpriteViewGroup : MonoBehaviour
         }
         else
         {
-            // Showing is immediate: the time argument is ignored and any running fade tweens keep
-            // going.
+            // Showing is immediate: the time argument is ignored and running fade tweens are
+            // killed.
+            KillFade();
             alpha = 1;
         }
     }

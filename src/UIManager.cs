@@ -592,6 +592,7 @@ public partial class UIManager : MonoBehaviour, IManager {
 
     public void ReplayGame()    // 重新开始游戏
     {
+        bool isCounted = false;
         // 游戏状态
         GameManager.StageManager.StartGame();
 
@@ -613,13 +614,14 @@ public partial class UIManager : MonoBehaviour, IManager {
         if( m_RevivePanel != null && m_RevivePanel.gameObject.activeInHierarchy)
         {
 		    // Replaying from the revive panel counts as a play, so it also advances the third-play
-		    // interstitial check below.
+		    // interstitial check below; other replays add no play, so they show none.
 		    m_SaveManager.ChangePlayTimes();
+		    isCounted = true;
             m_RevivePanel.ClosePanel();
         }
 
         // 播放插屏广告
-        if(GameManager.SaveManager.PlayTimes % 3 == 0) {
+        if(isCounted && GameManager.SaveManager.PlayTimes % 3 == 0) {
             MobileManager.ShowInterstitial(m_SaveManager.isNoAds);
         }
         

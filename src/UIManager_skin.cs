@@ -198,9 +198,11 @@ public partial class UIManager : MonoBehaviour {
                             }
                             Debug.Log("已经购买，点击装备");
                             // Equipping a ring already worn returns early, after the first-use
-                            // count above.
+                            // count above, marked checked so it counts once.
                             if (ringItem.m_IsWore)
                             {
+                                m_shopDataManager.SetChecked(_detail.id);
+                                UpdateRingInfo();
                                 return;
                             }
                             m_SaveManager.ChangeRingSkin(_detail.id.ToString());

@@ -121,6 +121,10 @@ public class ChallengeTests : Played
         player.TouchRing();
         Assert.True(GameManager.StageManager.isGameOver);
         Assert.False(Finished());
+        // A second touch within the slow-motion second: the speed still comes back.
+        player.TouchRing();
+        Do("wait 1.5");
+        Assert.Equal(GameManager.StageManager.timeScale, Time.timeScale);
         Assert.Equal(0, m_Game.Exceptions);
     }
 
@@ -136,6 +140,20 @@ public class ChallengeTests : Played
         Assert.True(GameManager.StageManager.isGameOver);
         Assert.True(Finished());
         Assert.Equal(0, m_Game.Exceptions);
+    }
+
+    [Fact]
+    public void AGrazeOnAnAbandonedRingLeavesTheNextPassPerfect()
+    {
+        Level(GameOverTyep.somePerfect, 5);
+        GameObject ball = GameManager.PlayerManager.player.gameObject;
+        Ring[] rings = (Ring[])Scene.Get(GameManager.StageManager, "m_Rings");
+        System.Action<Ring, string> enter = (ring, trigger) => ball.SendMessage("OnTriggerEnter2D", ((ColliderTrigger)Scene.Get(ring, trigger)).GetComponent<Collider2D>());
+        Do("tap", "graze");
+        enter(rings[0], "m_TriggerTop");
+        enter(rings[1], "m_TriggerTop");
+        enter(rings[1], "m_TriggerBottom");
+        Assert.Equal(1, Scene.Get(GameManager.StageManager, "m_TotalPerfectNum"));
     }
 
     [Fact]
@@ -245,6 +263,18 @@ public class ChallengeTests : Played
             show.Hide();
             Assert.DoesNotContain(show.LevelObject, c => c.activeSelf);
         }
+
+        // 9 cells in 4 columns: the last diagonal step shows cell 7, at row 1 column 3.
+        show.Column = 4;
+        show.LevelObject.Add(new GameObject("Cell_7", typeof(RectTransform)));
+        show.LevelObject.Add(new GameObject("Cell_8", typeof(RectTransform)));
+        show.Hide();
+        show.ShowStart();
+        for (int f = 0; f < 60; f++)
+        {
+            Engine.Step();
+        }
+        Assert.All(show.LevelObject, c => Assert.True(c.activeSelf));
     }
 
     // ---- LevelMakerManager.ChekData ----

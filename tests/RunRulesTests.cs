@@ -65,6 +65,20 @@ public class RunRulesTests : Played
     }
 
     [Fact]
+    public void BackgroundCellsThatLeaveOnTheLeftMoveToTheRight()
+    {
+        Run();
+        Do("tap");
+        BG_RunAndHide bg = (BG_RunAndHide)Get(GameManager.BorderManager, "m_TopDecorate");
+        for (int i = 0; i < 12; i++)
+        {
+            Do("pass", "wait 0.5");
+            float left = (float)Get(bg, "m_LeftWall");
+            Assert.All((Transform[])Get(bg, "m_Cell"), cell => Assert.True(cell.position.x + bg.cellSize.x >= left));
+        }
+    }
+
+    [Fact]
     public void ReverseCeilingAndRingLeftBehindKill()
     {
         foreach (string death in new[] { "reverse", "ceiling" })

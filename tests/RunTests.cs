@@ -72,6 +72,8 @@ public class RunTests : Played
         Assert.DoesNotContain("button m_doubleCoinBtn", second);
         Assert.DoesNotContain("interstitial", second);
         Has(Do("click Panel_Fail/m_replayBtn", "wait 1", "tap", "land", "wait 8", "events"), "ads: interstitial shown");
+        // The replay after it adds no play, so it shows none.
+        Assert.DoesNotContain("interstitial", Do("click Panel_Fail/m_replayBtn", "wait 1", "tap", "land", "wait 8", "events"));
 
         Has(Do("click Panel_Fail/m_mainBtn", "wait 1", "show"), "state: Open", "text m_lastText: Last:0");
         Assert.Equal(0, m_Game.Exceptions);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -88,6 +89,37 @@ public class SaveRulesTests : TempPrefs
         Assert.Equal(new[] { 1, 1, 1, 0 }, Tiers(second.unlockDataManager, UnlockType.total_loginDays));
         Assert.Equal(40, second.gold);
         Assert.Equal(12, second.scoreTop);
+    }
+
+    [Fact]
+    public void LoginTimeReadsBackAfterACultureChange()
+    {
+        CultureInfo old = CultureInfo.CurrentCulture;
+        try
+        {
+            // A Persian date read under en-US lies centuries back and would count a second login.
+            CultureInfo.CurrentCulture = new CultureInfo("fa-IR");
+            Load();
+            Engine.Reset();
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            Assert.Equal(new[] { 1, 1, 1, 0 }, Tiers(Load().unlockDataManager, UnlockType.total_loginDays));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = old;
+        }
+    }
+
+    [Fact]
+    public void AnUnknownIdHasNoItemOnceEverySlotIsTaken()
+    {
+        ShopDataManager shop = Load().shopDataManager;
+        // Ids 1 to 80 fill the 80 slots.
+        for (int id = 1; id <= 80; id++)
+        {
+            shop.CheckIsBought(id);
+        }
+        Assert.False(shop.CheckIsBought(999));
     }
 
     [Fact]
