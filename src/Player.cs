@@ -36,6 +36,7 @@ public class Player : MonoBehaviour
 
     private ColliderTrigger         m_LastHitObject;
     private bool                    m_IsGoodTrigger;
+    private Transform               m_GrazedRing;
 
     private PlayerAvatar            m_PlayerAvatar;
     private PlayerEffect            m_PlayerEffect;
@@ -133,6 +134,7 @@ public class Player : MonoBehaviour
             // Touching the ring edge does not kill; it downgrades the next pass of this ring from
             // perfect to the grazed state.
             m_IsGoodTrigger = false;
+            m_GrazedRing = collision.gameObject.GetComponent<ColliderTrigger>().container;
 
             if(TouchRing != null)
             {
@@ -204,9 +206,10 @@ public class Player : MonoBehaviour
         }else
         {
             // A hit on a different ring replaces the remembered one, so an unfinished pass is
-            // dropped without penalty, and its graze with it.
+            // dropped without penalty, and its graze with it unless the last graze was on the new
+            // ring.
             m_LastHitObject = current;
-            m_IsGoodTrigger = true;
+            m_IsGoodTrigger = m_IsGoodTrigger || m_GrazedRing != current.container;
         }
     }
 }

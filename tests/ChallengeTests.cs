@@ -154,6 +154,12 @@ public class ChallengeTests : Played
         enter(rings[1], "m_TriggerTop");
         enter(rings[1], "m_TriggerBottom");
         Assert.Equal(1, Scene.Get(GameManager.StageManager, "m_TotalPerfectNum"));
+        // A graze on the new ring still counts.
+        enter(rings[2], "m_TriggerTop");
+        ball.SendMessage("OnCollisionEnter2D", new Collision2D(((ColliderTrigger)Scene.Get(rings[3], "m_Collider_Left")).GetComponent<Collider2D>()));
+        enter(rings[3], "m_TriggerTop");
+        enter(rings[3], "m_TriggerBottom");
+        Assert.Equal(1, Scene.Get(GameManager.StageManager, "m_TotalPerfectNum"));
     }
 
     [Fact]
