@@ -270,7 +270,8 @@ public class CameraManager : MonoBehaviour,IManager
         // Halves game speed for one real-time second, then restores the speed saved here.
         if(slowTime)
         {
-            // An overlapping slow-time call keeps the speed saved by the first one.
+            // An overlapping slow-time call finds 0.5 already set (a stage never runs below 0.8)
+            // and keeps the speed saved by the first one.
             if (Time.timeScale != 0.5f)
             {
                 m_TimerScaleCore = Time.timeScale;
